@@ -94,7 +94,7 @@ namespace CSVExtension
             bool areIDs     = false;
 
             // A path with no extension is taken as a folder. If any box holds one, all three boxes
-            // are read in folder mode.
+            // are read in folder mode, and a box holding a file counts as a folder of that one file.
             if (!string.IsNullOrWhiteSpace(BpmPath) && string.IsNullOrWhiteSpace(Path.GetExtension(BpmPath)))
             {
                 areIDs      = true;
@@ -110,9 +110,9 @@ namespace CSVExtension
 
             if (areIDs)
             {
-                var BpmFiles        = string.IsNullOrWhiteSpace(BpmPath) ? new string[0] : Directory.GetFiles(BpmPath, "*.csv");
-                var RRFiles         = string.IsNullOrWhiteSpace(RRPath) ? new string[0] : Directory.GetFiles(RRPath, "*.csv");
-                var AccelFiles      = string.IsNullOrWhiteSpace(AccelPath) ? new string[0] : Directory.GetFiles(AccelPath, "*.csv");
+                var BpmFiles        = string.IsNullOrWhiteSpace(BpmPath) ? new string[0] : !string.IsNullOrWhiteSpace(Path.GetExtension(BpmPath)) ? new[] { BpmPath } : Directory.GetFiles(BpmPath, "*.csv");
+                var RRFiles         = string.IsNullOrWhiteSpace(RRPath) ? new string[0] : !string.IsNullOrWhiteSpace(Path.GetExtension(RRPath)) ? new[] { RRPath } : Directory.GetFiles(RRPath, "*.csv");
+                var AccelFiles      = string.IsNullOrWhiteSpace(AccelPath) ? new string[0] : !string.IsNullOrWhiteSpace(Path.GetExtension(AccelPath)) ? new[] { AccelPath } : Directory.GetFiles(AccelPath, "*.csv");
 
                 // maxCount is the largest of the three file counts, so no file from the longest
                 // folder is dropped.

@@ -127,6 +127,16 @@ namespace CSVExtension.Tests
             Assert.Equal(bpm, rows.Select(row => row[0]).OrderBy(path => path));
             Assert.Equal(new[] { rr, "", "" }, rows.Select(row => row[1]));
             Assert.All(rows, row => Assert.Equal("", row[2]));
+
+            // A single file beside a folder counts as a folder of that one file.
+            var accel = MakeFile("files", "Accel.csv");
+            WithPopup(popup =>
+            {
+                Drop(popup, "RRListBox", Path.Combine(temp, "rr"));
+                Drop(popup, "AccelListBox", accel);
+                Click(popup, "AddButton");
+            });
+            Assert.Equal(new[] { "", rr, accel }, Rows().Last());
         }
 
         [Fact]
